@@ -1,0 +1,49 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Ipc;
+using System.Runtime.Serialization.Formatters;
+
+namespace Tekla.Technology.Akit.Remoting
+{
+    internal static class RemotingServer
+    {
+        public static void Initialize()
+        {
+            if (!AppDomain.CurrentDomain.IsDefaultAppDomain())
+            {
+                return; // only for the main host
+            }
+
+            RegisterChannel(AkitServiceFactory.GetChannelName(Process.GetCurrentProcess().Id));
+            RemotingConfiguration.RegisterWellKnownServiceType(typeof(ScriptService), typeof(IScriptService).FullName, WellKnownObjectMode.Singleton);
+        }
+
+        private static void RegisterChannel(string channelName)
+        {
+            if (ChannelServices.GetChannel(channelName) != null)
+            {
+                throw new InvalidOperationException($"Channel registration failed because the channel '{channelName}' exists already.");
+            }
+
+            BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
+            serverProvider.TypeFilterLevel = TypeFilterLevel.Full;
+
+            BinaryClientFormatterSinkProvider clientProvider = new BinaryClientFormatterSinkProvider();
+
+            IDictionary channelProperties = new Dictionary<string, string>
+            {
+                ["portName"] = channelName,
+                ["name"] = channelName,
+                ["priority"] = "32"
+            };
+
+            IpcChannel channel = new IpcChannel(channelProperties, clientProvider, serverProvider);
+
+            ChannelServices.RegisterChannel(channel, false);
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using Tekla.Technology.Akit.IO;
+
+namespace Tekla.Technology.Akit.ScriptMessages
+{
+    public sealed class MouseDownMessage : MouseMessageBase
+    {
+        public override void Accept(IScriptMessageVisitor visitor) => visitor.Visit(this);
+    }
+}
