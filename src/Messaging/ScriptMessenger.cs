@@ -100,9 +100,9 @@ namespace Tekla.Technology.Akit.Messaging
         /// <returns>Name of instance of <see cref="ScriptMessenger"/> in current process and domain.</returns>
         public static string GetMessengerNameForCurrentContext()
         {
-            // Uses the real domain ID, while the remote lookup defaults it to 1, so processes
-            // found only by process ID must host their messenger in domain 1.
-            return GetMessengerName(Process.GetCurrentProcess().Id, AppDomain.CurrentDomain.Id);
+            // The default domain is named as domain 1, which the remote lookup by process ID
+            // assumes, whatever ID the runtime gives it (Mono numbers it 0).
+            return GetMessengerName(Process.GetCurrentProcess().Id, AppDomain.CurrentDomain.IsDefaultAppDomain() ? 1 : AppDomain.CurrentDomain.Id);
         }
 
         /// <summary>Gets name of <see cref="ScriptMessenger"/> instance from process and domain IDs.</summary>

@@ -19,7 +19,7 @@ namespace Tekla.Technology.Akit.Remoting
             }
 
             RegisterChannel(AkitServiceFactory.GetChannelName(Process.GetCurrentProcess().Id));
-            RemotingConfiguration.RegisterWellKnownServiceType(typeof(ScriptService), typeof(IScriptService).FullName, WellKnownObjectMode.Singleton);
+            RemotingConfiguration.RegisterWellKnownServiceType(typeof(ScriptService), typeof(IScriptService).Name, WellKnownObjectMode.Singleton);
         }
 
         private static void RegisterChannel(string channelName)

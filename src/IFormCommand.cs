@@ -1,0 +1,9 @@
+namespace Tekla.Technology.Akit
+{
+    /// <summary>
+    /// A command run on a control of a scripted form through IScript.FormInvoke.
+    /// </summary>
+    public interface IFormCommand
+    {
+    }
+}

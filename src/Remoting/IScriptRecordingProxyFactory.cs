@@ -1,0 +1,7 @@
+namespace Tekla.Technology.Akit.Remoting
+{
+    public interface IScriptRecordingProxyFactory
+    {
+        IScriptRecordingProxy Create(IScript recorder);
+    }
+}

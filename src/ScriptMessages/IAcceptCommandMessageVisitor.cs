@@ -1,0 +1,7 @@
+namespace Tekla.Technology.Akit.ScriptMessages
+{
+    public interface IAcceptCommandMessageVisitor
+    {
+        void Accept(IScriptMessageVisitor visitor);
+    }
+}

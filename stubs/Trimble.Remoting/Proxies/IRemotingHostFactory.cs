@@ -1,0 +1,8 @@
+// Stand-in for the outside remoting framework that the generated hosts and proxies call.
+namespace Trimble.Remoting.Proxies
+{
+    public interface IRemotingHostFactory
+    {
+        IRemotingHost CreateProxy(RemotingHostSetup setup);
+    }
+}
