@@ -9,6 +9,9 @@ namespace Tekla.Technology.Akit.Tests
         [Fact]
         public void WithoutTheAddOnTheFallbacksServeFormsAndCommands()
         {
+            // Under Mono a form made before the host's UI thread has its context stops that
+            // context's posts, so the host starts first, as a real host does.
+            Assert.NotNull(AkitThread.Thread);
             using (var form = new Form { Name = "PartDialog" })
             {
                 var akitForm = AkitFormFactory.CreateInstance("Parts", form);

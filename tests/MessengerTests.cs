@@ -72,9 +72,13 @@ namespace Tekla.Technology.Akit.Tests
                 Assert.True(client.Subscribe(server.Messenger.Handle));
             }
 
+            var leavingHandle = leaving.Messenger.Handle;
+            leaving.Messenger.Dispose();
+            Assert.DoesNotContain(leavingHandle, server.Messenger.Subscribers);
+
             dead.Messenger.Subscriptions.Clear();
             dead.Messenger.Dispose();
-            leaving.Messenger.Dispose();
+            Assert.Equal(2, server.Messenger.Subscribers.Count);
 
             Assert.Equal(1, server.Publish(new ScriptMessages.CommandEndMessage()));
             Assert.Equal(new[] { staying.Messenger.Handle }, server.Messenger.Subscribers);
