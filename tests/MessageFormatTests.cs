@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization;
 using Tekla.Technology.Akit.Internal;
 using Tekla.Technology.Akit.IO;
 using Tekla.Technology.Akit.Messaging;
@@ -46,7 +47,7 @@ namespace Tekla.Technology.Akit.Tests
             akit.CustomLine("akit.Custom({0});");
             akit.FormInvoke("group", "form", "control", null);
             ((INewFormScriptSnippetEventHandler)adapter).Invoke("sender", new ScriptBuilderTests.Snippet("1", "form.Set(1);"));
-            messages.Add(new CopyDataResponseMessage { Result = new Result { Text = "answer" } });
+            messages.Add(new CopyDataResponseMessage { Result = new[] { "answer" } });
             return messages;
         }
 
@@ -89,10 +90,6 @@ namespace Tekla.Technology.Akit.Tests
                         Assert.Equal(args.SourceLines, ((INewFormScriptSnippetEventArgs)actual).SourceLines);
                         Assert.Equal(args.CommitInfo, ((INewFormScriptSnippetEventArgs)actual).CommitInfo);
                     }
-                    else if (expected is Result result)
-                    {
-                        Assert.Equal(result.Text, ((Result)actual).Text);
-                    }
                     else
                     {
                         Assert.Equal(expected, actual);
@@ -113,6 +110,33 @@ namespace Tekla.Technology.Akit.Tests
             }
             var truncated = data.Take(data.Length - 1).Concat(new byte[] { 0 }).ToArray();
             Assert.Throws<InvalidOperationException>(() => Read(typeof(PushButtonMessage), truncated));
+        }
+
+        [Fact]
+        public void RefusesAValueOfATypeNoMessageCarries()
+        {
+            var result = new Result { Text = "answer" };
+            var response = Write(new CopyDataResponseMessage { Result = result });
+            var invoke = Write(new InvokeMethodMessage("FormInvoke", "group", "form", "control", result));
+
+            Assert.Throws<SerializationException>(() => Read(typeof(CopyDataResponseMessage), response));
+            Assert.Throws<SerializationException>(() => Read(typeof(InvokeMethodMessage), invoke));
+        }
+
+        [Fact]
+        public void PeekCharSeesTheCharacterReadCharReads()
+        {
+            var stream = new MemoryStream();
+            using (var writer = new VarIntBinaryWriter(stream))
+            {
+                writer.WriteChar('\u00e9');
+            }
+            using (var reader = new VarIntBinaryReader(new MemoryStream(stream.ToArray())))
+            {
+                Assert.Equal('\u00e9', reader.PeekChar());
+                Assert.Equal('\u00e9', reader.ReadChar());
+                Assert.Equal(-1, reader.PeekChar());
+            }
         }
     }
 }

@@ -13,16 +13,10 @@ namespace Tekla.Technology.Akit.Tests
             this.host = host;
         }
 
-        [Serializable]
-        internal sealed class Answer
-        {
-            public string Text;
-        }
-
         internal sealed class AnsweringCommand : ScriptBuilder, IScript
         {
             object IScript.FormInvoke(string groupName, string formName, string controlName, IFormCommand formCommand) =>
-                new Answer { Text = groupName + "/" + formName + "/" + controlName };
+                groupName + "/" + formName + "/" + controlName;
         }
 
         [Fact]
@@ -57,7 +51,7 @@ namespace Tekla.Technology.Akit.Tests
 
             var answer = sender.Messenger.GetRemoteScriptAdapter(receiver.Messenger.Handle).FormInvoke("group", "form", "OK", null);
 
-            Assert.Equal("group/form/OK", ((Answer)answer).Text);
+            Assert.Equal("group/form/OK", answer);
         }
 
         [Fact]

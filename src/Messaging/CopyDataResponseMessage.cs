@@ -22,7 +22,7 @@ namespace Tekla.Technology.Akit.Messaging
             {
                 using (var stream = new MemoryStream(resultData))
                 {
-                    var binaryFormatter = new BinaryFormatter();
+                    var binaryFormatter = new BinaryFormatter { Binder = new CopyDataMessageBinder() };
 
                     this.Result = binaryFormatter.Deserialize(stream);
                 }

@@ -6,6 +6,7 @@ using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
 using System.Runtime.Serialization.Formatters;
+using System.Security.Principal;
 
 namespace Tekla.Technology.Akit.Remoting
 {
@@ -29,6 +30,8 @@ namespace Tekla.Technology.Akit.Remoting
                 throw new InvalidOperationException($"Channel registration failed because the channel '{channelName}' exists already.");
             }
 
+            // Full filtering lets clients hand in their recording proxies by reference, so only
+            // processes of the current user may connect.
             BinaryServerFormatterSinkProvider serverProvider = new BinaryServerFormatterSinkProvider();
             serverProvider.TypeFilterLevel = TypeFilterLevel.Full;
 
@@ -38,7 +41,8 @@ namespace Tekla.Technology.Akit.Remoting
             {
                 ["portName"] = channelName,
                 ["name"] = channelName,
-                ["priority"] = "32"
+                ["priority"] = "32",
+                ["authorizedGroup"] = WindowsIdentity.GetCurrent().Name
             };
 
             IpcChannel channel = new IpcChannel(channelProperties, clientProvider, serverProvider);

@@ -3,12 +3,14 @@ using System.Runtime.Serialization.Formatters.Binary;
 using Tekla.Technology.Akit.Internal;
 using Tekla.Technology.Akit.IO;
 using Tekla.Technology.Akit.IO.Extensions;
+using Tekla.Technology.Akit.Messaging;
 
 namespace Tekla.Technology.Akit.ScriptMessages
 {
     /// <summary>
     /// Carries a form script snippet event; the sender and the event args cross as
-    /// BinaryFormatter data, so both must be serializable (or null).
+    /// BinaryFormatter data, so both must be serializable (or null) and of a type that
+    /// CopyDataMessageBinder accepts.
     /// </summary>
     public sealed class FormScriptSnippetMessage : ScriptMessage
     {
@@ -40,7 +42,7 @@ namespace Tekla.Technology.Akit.ScriptMessages
             {
                 using (MemoryStream memoryStream = new MemoryStream(data))
                 {
-                    BinaryFormatter formatter = new BinaryFormatter();
+                    BinaryFormatter formatter = new BinaryFormatter { Binder = new CopyDataMessageBinder() };
                     result = formatter.Deserialize(memoryStream);
                 }
             }

@@ -49,7 +49,7 @@ namespace Tekla.Technology.Akit.ScriptMessages
             {
                 using (MemoryStream memoryStream = new MemoryStream(data))
                 {
-                    BinaryFormatter formatter = new BinaryFormatter();
+                    BinaryFormatter formatter = new BinaryFormatter { Binder = new CopyDataMessageBinder() };
                     Parameters = formatter.Deserialize(memoryStream) as object[];
                 }
             }
