@@ -60,9 +60,23 @@ namespace Tekla.Technology.Akit.IO
         /// <returns>The next character.</returns>
         public int PeekChar()
         {
-            // Decodes with the BinaryReader's text encoding, not the variable-length form ReadChar
-            // uses. For a stored character it can return a different value than the next ReadChar.
-            return _reader.PeekChar();
+            // Reads the variable-length form ReadChar uses, then goes back. Like BinaryReader, -1
+            // at the end of the stream or when the stream cannot seek.
+            Stream stream = _reader.BaseStream;
+            if (!stream.CanSeek || stream.Position >= stream.Length)
+            {
+                return -1;
+            }
+
+            long position = stream.Position;
+            try
+            {
+                return ReadChar();
+            }
+            finally
+            {
+                stream.Position = position;
+            }
         }
 
         /// <summary>
