@@ -168,8 +168,9 @@ namespace Tekla.Technology.Akit
             {
                 this.scriptActions.Clear();
                 // The counter is reset together with the list, so the Forms reference line is
-                // dropped as well.
+                // dropped as well. The previous commit's lines are gone, so none is replaced.
                 this.formScriptActionCounter = 0;
+                this.previousFormCommitInfo = null;
             }
         }
 
@@ -238,12 +239,12 @@ namespace Tekla.Technology.Akit
 
         /// <summary>
         /// Renders a C# string literal, with null rendered as the null keyword. Text without a
-        /// backslash or quote becomes a regular literal. Otherwise it becomes verbatim with doubled
-        /// quotes, e.g. a"b becomes @"a""b".
+        /// backslash, quote or line break becomes a regular literal. Otherwise it becomes verbatim
+        /// with doubled quotes, e.g. a"b becomes @"a""b".
         /// </summary>
         private string formatString(string s)
         {
-            char[] illegal = { '\\', '"' };
+            char[] illegal = { '\\', '"', '\r', '\n', '\u0085', '\u2028', '\u2029' };
             string res = "null";
 
             if(s != null)

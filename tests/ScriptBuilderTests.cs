@@ -50,6 +50,7 @@ namespace Tekla.Technology.Akit.Tests
             akit.CommandEnd();
             builder.StopRecording();
             akit.CheckValue("after", 1);
+            akit.ValueChange("dia", "text", "line 1\nline 2");
 
             Assert.Equal(new[]
             {
@@ -60,8 +61,9 @@ namespace Tekla.Technology.Akit.Tests
                 "akit.CommandStart(\"cmd\", \"p\", null);",
                 "akit.CommandEnd();",
             }, Body(builder));
-            Assert.Equal(9, reported.Count);
+            Assert.Equal(10, reported.Count);
             Assert.Equal("akit.MouseUp(\"frame\", null, 1, 2, 0);", reported[5]);
+            Assert.Equal("akit.ValueChange(\"dia\", \"text\", @\"line 1\nline 2\");", reported[9]);
             Assert.Contains("public static void Run(Tekla.Technology.Akit.IScript akit)", builder.Source);
 
             builder.TimeStamps = true;
