@@ -139,7 +139,7 @@ namespace Tekla.Technology.Akit
         public static bool IsProperlyInitialized<T>(T pinvokeObject)
         {
             var bindingFlags = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-            return typeof (T).GetFields(bindingFlags).Select(field => field.GetValue(pinvokeObject)).All(value => value != null);
+            return pinvokeObject.GetType().GetFields(bindingFlags).Select(field => field.GetValue(pinvokeObject)).All(value => value != null);
         }
 
         /// <summary>
@@ -178,8 +178,9 @@ namespace Tekla.Technology.Akit
             {
                 if (callingConvention == CallingConvention.StdCall || callingConvention == CallingConvention.Winapi)
                 {
-                    // The byte count is the sum of the parameter sizes. For example, Foo(int,
-                    // IntPtr) in a 32-bit process gives 4 + 4 = 8, so the candidate is _Foo@8.
+                    // The byte count is the sum of the parameter sizes, each rounded up to a
+                    // four-byte stack slot. For example, Foo(int, IntPtr, byte) in a 32-bit
+                    // process gives 4 + 4 + 4 = 12, so the candidate is _Foo@12.
                     int size = field
                         .FieldType
                         .GetMethod("Invoke")
@@ -228,7 +229,7 @@ namespace Tekla.Technology.Akit
             else
             {
                 // Marshal.SizeOf throws for a type with no unmanaged layout.
-                result = Marshal.SizeOf(type);
+                result = (Marshal.SizeOf(type) + 3) / 4 * 4;
             }
 
             return result;
