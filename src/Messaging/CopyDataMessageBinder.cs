@@ -12,13 +12,13 @@ namespace Tekla.Technology.Akit.Messaging
     internal sealed class CopyDataMessageBinder : SerializationBinder
     {
         /// <summary>
-        /// What messages carry besides primitive types, strings, enumerations and arrays of them:
-        /// form commands and their results, forms, and form script snippets.
+        /// What messages carry besides primitive types, strings, enumerations and arrays of them
+        /// (decimal, DateTime and TimeSpan the formatter writes as primitives): form commands and
+        /// their results, forms, and form script snippets.
         /// </summary>
         private static readonly Type[] CarriedTypes =
         {
-            typeof(decimal), typeof(DateTime), typeof(TimeSpan), typeof(Guid),
-            typeof(IFormCommand), typeof(IAkitForm), typeof(INewFormScriptSnippetEventArgs), typeof(IFormScriptCommitInfo)
+            typeof(Guid), typeof(IFormCommand), typeof(IAkitForm), typeof(INewFormScriptSnippetEventArgs), typeof(IFormScriptCommitInfo)
         };
 
         public override Type BindToType(string assemblyName, string typeName)
