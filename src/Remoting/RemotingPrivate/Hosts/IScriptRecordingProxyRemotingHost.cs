@@ -40,18 +40,18 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                Int32 result;
-                c.Deserialize(out result);
-                Int32 result1;
-                c.Deserialize(out result1);
-                Int32 result2;
-                c.Deserialize(out result2);
+                String frame;
+                c.Deserialize(out frame);
+                String subframe;
+                c.Deserialize(out subframe);
+                Int32 x;
+                c.Deserialize(out x);
+                Int32 y;
+                c.Deserialize(out y);
+                Int32 modifier;
+                c.Deserialize(out modifier);
 
-                ((IScript)RealObject).MouseUp(formName, localization, result, result1, result2);
+                ((IScript)RealObject).MouseUp(frame, subframe, x, y, modifier);
             }
             catch(Exception ex)
             {
@@ -66,18 +66,18 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                Int32 result;
-                c.Deserialize(out result);
-                Int32 result1;
-                c.Deserialize(out result1);
-                Int32 result2;
-                c.Deserialize(out result2);
+                String frame;
+                c.Deserialize(out frame);
+                String subframe;
+                c.Deserialize(out subframe);
+                Int32 x;
+                c.Deserialize(out x);
+                Int32 y;
+                c.Deserialize(out y);
+                Int32 modifier;
+                c.Deserialize(out modifier);
 
-                ((IScript)RealObject).MouseDown(formName, localization, result, result1, result2);
+                ((IScript)RealObject).MouseDown(frame, subframe, x, y, modifier);
             }
             catch(Exception ex)
             {
@@ -92,12 +92,12 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
+                String button;
+                c.Deserialize(out button);
+                String frame;
+                c.Deserialize(out frame);
 
-                ((IScript)RealObject).PushButton(formName, localization);
+                ((IScript)RealObject).PushButton(button, frame);
             }
             catch(Exception ex)
             {
@@ -112,14 +112,14 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                String result;
-                c.Deserialize(out result);
+                String callback;
+                c.Deserialize(out callback);
+                String parameter;
+                c.Deserialize(out parameter);
+                String frame;
+                c.Deserialize(out frame);
 
-                ((IScript)RealObject).Callback(formName, localization, result);
+                ((IScript)RealObject).Callback(callback, parameter, frame);
             }
             catch(Exception ex)
             {
@@ -134,16 +134,16 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                String result;
-                c.Deserialize(out result);
-                String result1;
-                c.Deserialize(out result1);
+                String callback;
+                c.Deserialize(out callback);
+                String parameter;
+                c.Deserialize(out parameter);
+                String frame;
+                c.Deserialize(out frame);
+                String control;
+                c.Deserialize(out control);
 
-                ((IScript)RealObject).PopupCallback(formName, localization, result, result1);
+                ((IScript)RealObject).PopupCallback(callback, parameter, frame, control);
             }
             catch(Exception ex)
             {
@@ -158,14 +158,14 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String textcommand;
-                c.Deserialize(out textcommand);
-                String subcommand;
-                c.Deserialize(out subcommand);
-                String dialogname;
-                c.Deserialize(out dialogname);
+                String command;
+                c.Deserialize(out command);
+                String parameter;
+                c.Deserialize(out parameter);
+                String frame;
+                c.Deserialize(out frame);
 
-                ((IScript)RealObject).CommandStart(textcommand, subcommand, dialogname);
+                ((IScript)RealObject).CommandStart(command, parameter, frame);
             }
             catch(Exception ex)
             {
@@ -195,14 +195,14 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                String[] selection;
-                c.Deserialize(out selection);
+                String dialog;
+                c.Deserialize(out dialog);
+                String field;
+                c.Deserialize(out field);
+                String[] items;
+                c.Deserialize(out items);
 
-                ((IScript)RealObject).ListSelect(formName, localization, selection);
+                ((IScript)RealObject).ListSelect(dialog, field, items);
             }
             catch(Exception ex)
             {
@@ -217,14 +217,14 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                Int32[] selection;
-                c.Deserialize(out selection);
+                String dialog;
+                c.Deserialize(out dialog);
+                String field;
+                c.Deserialize(out field);
+                Int32[] items;
+                c.Deserialize(out items);
 
-                ((IScript)RealObject).TableSelect(formName, localization, selection);
+                ((IScript)RealObject).TableSelect(dialog, field, items);
             }
             catch(Exception ex)
             {
@@ -239,16 +239,16 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                String value;
-                c.Deserialize(out value);
-                String result;
-                c.Deserialize(out result);
+                String dialog;
+                c.Deserialize(out dialog);
+                String table;
+                c.Deserialize(out table);
+                String field;
+                c.Deserialize(out field);
+                String data;
+                c.Deserialize(out data);
 
-                ((IScript)RealObject).TableValueChange(formName, localization, value, result);
+                ((IScript)RealObject).TableValueChange(dialog, table, field, data);
             }
             catch(Exception ex)
             {
@@ -263,14 +263,14 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                String value;
-                c.Deserialize(out value);
+                String dialog;
+                c.Deserialize(out dialog);
+                String field;
+                c.Deserialize(out field);
+                String rowstring;
+                c.Deserialize(out rowstring);
 
-                ((IScript)RealObject).TreeSelect(formName, localization, value);
+                ((IScript)RealObject).TreeSelect(dialog, field, rowstring);
             }
             catch(Exception ex)
             {
@@ -285,12 +285,12 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
+                String dialog;
+                c.Deserialize(out dialog);
+                String field;
+                c.Deserialize(out field);
 
-                ((IScript)RealObject).Activate(formName, localization);
+                ((IScript)RealObject).Activate(dialog, field);
             }
             catch(Exception ex)
             {
@@ -305,14 +305,14 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                String selectedTab;
-                c.Deserialize(out selectedTab);
+                String dialog;
+                c.Deserialize(out dialog);
+                String field;
+                c.Deserialize(out field);
+                String item;
+                c.Deserialize(out item);
 
-                ((IScript)RealObject).TabChange(formName, localization, selectedTab);
+                ((IScript)RealObject).TabChange(dialog, field, item);
             }
             catch(Exception ex)
             {
@@ -327,14 +327,14 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String formName;
-                c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                String value;
-                c.Deserialize(out value);
+                String dialog;
+                c.Deserialize(out dialog);
+                String field;
+                c.Deserialize(out field);
+                String data;
+                c.Deserialize(out data);
 
-                ((IScript)RealObject).ValueChange(formName, localization, value);
+                ((IScript)RealObject).ValueChange(dialog, field, data);
             }
             catch(Exception ex)
             {
@@ -349,10 +349,10 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                Int32 dialogResult;
-                c.Deserialize(out dialogResult);
+                Int32 value;
+                c.Deserialize(out value);
 
-                ((IScript)RealObject).ModalDialog(dialogResult);
+                ((IScript)RealObject).ModalDialog(value);
             }
             catch(Exception ex)
             {
@@ -367,10 +367,10 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String[] results;
-                c.Deserialize(out results);
+                String[] items;
+                c.Deserialize(out items);
 
-                ((IScript)RealObject).FileSelection(results);
+                ((IScript)RealObject).FileSelection(items);
             }
             catch(Exception ex)
             {
@@ -385,12 +385,12 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String word;
-                c.Deserialize(out word);
-                Int32 result;
-                c.Deserialize(out result);
+                String name;
+                c.Deserialize(out name);
+                Int32 value;
+                c.Deserialize(out value);
 
-                ((IScript)RealObject).CheckValue(word, result);
+                ((IScript)RealObject).CheckValue(name, value);
             }
             catch(Exception ex)
             {
@@ -405,10 +405,10 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
         {
             try
             {
-                String input;
-                c.Deserialize(out input);
+                String codeline;
+                c.Deserialize(out codeline);
 
-                ((IScript)RealObject).CustomLine(input);
+                ((IScript)RealObject).CustomLine(codeline);
             }
             catch(Exception ex)
             {
@@ -425,16 +425,16 @@ namespace Tekla.Technology.Akit.Remoting.RemotingPrivate.Hosts
 
             try
             {
+                String groupName;
+                c.Deserialize(out groupName);
                 String formName;
                 c.Deserialize(out formName);
-                String localization;
-                c.Deserialize(out localization);
-                String methodName;
-                c.Deserialize(out methodName);
-                IFormCommand command;
-                c.Deserialize(out command);
+                String controlName;
+                c.Deserialize(out controlName);
+                IFormCommand formCommand;
+                c.Deserialize(out formCommand);
 
-                response = ((IScript)RealObject).FormInvoke(formName, localization, methodName, command);
+                response = ((IScript)RealObject).FormInvoke(groupName, formName, controlName, formCommand);
             }
             catch(Exception ex)
             {
