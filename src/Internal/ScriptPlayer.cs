@@ -154,8 +154,8 @@ namespace Tekla.Technology.Akit.Internal
         /// </summary>
         public void ListSelect(string dialog, string field, string[] items)
         {
-            int count = items?.Length ?? default;
-            global::Dakbind.Native.TestingListSelect(_handle, dialog, field, count, default);
+            int count = items?.Length ?? 0;
+            global::Dakbind.Native.TestingListSelect(_handle, dialog, field, count, null);
             for (int i = 0; i < count; ++i)
                 global::Dakbind.Native.TestingListSelect(_handle, dialog, field, i, items[i]);
         }
@@ -164,7 +164,7 @@ namespace Tekla.Technology.Akit.Internal
         {
             // Unlike the list and file calls, the whole index array goes over in one call along
             // with its length; a null array is passed on as null with a count of zero.
-            int count = items?.Length ?? default;
+            int count = items?.Length ?? 0;
             global::Dakbind.Native.TestingTableSelect(_handle, dialog, field, count, items);
         }
 
@@ -204,8 +204,8 @@ namespace Tekla.Technology.Akit.Internal
         /// </summary>
         public void FileSelection(string[] items)
         {
-            int count = items?.Length ?? default;
-            global::Dakbind.Native.TestingFileSelection(_handle, count, default);
+            int count = items?.Length ?? 0;
+            global::Dakbind.Native.TestingFileSelection(_handle, count, null);
             for (int i = 0; i < count; ++i)
                 global::Dakbind.Native.TestingFileSelection(_handle, i, items[i]);
         }
