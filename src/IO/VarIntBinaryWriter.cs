@@ -90,7 +90,7 @@ namespace Tekla.Technology.Akit.IO
         {
             // Zero-extends the UTF-16 code unit to a value from 0 to 65535. Surrogate halves are
             // written as separate values, which ReadChar reverses one by one.
-            this.WriteVarUInt32((UInt32)(UInt16)value);
+            this.WriteVarUInt32(value);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Tekla.Technology.Akit.IO
         public void WriteInt16(Int16 value)
         {
             // Widened so ReadInt16 can narrow back without loss.
-            this.WriteVarInt32((Int32)value);
+            this.WriteVarInt32(value);
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace Tekla.Technology.Akit.IO
         public void WriteUInt16(UInt16 value)
         {
             // Widened so ReadUInt16 can narrow back without loss.
-            this.WriteVarUInt32((UInt32)value);
+            this.WriteVarUInt32(value);
         }
 
         /// <summary>
