@@ -24,7 +24,7 @@ namespace Tekla.Technology.Akit.Internal
             try
             {
                 _formScriptAssembly = Assembly.Load(FormScriptAssemblyName);
-                Trace.WriteLine($"Akit.FormScriptSupport is enabled.");
+                Trace.WriteLine("Akit.FormScriptSupport is enabled.");
             }
             catch
             {
@@ -58,12 +58,12 @@ namespace Tekla.Technology.Akit.Internal
                     }
                     catch (Exception ex)
                     {
-                        Trace.WriteLine($"Akit.FormScriptSupport exception: {ex.ToString()}");
+                        Trace.WriteLine($"Akit.FormScriptSupport exception: {ex}");
                     }
 
                     if (_formManager == null)
                     {
-                        Trace.WriteLine($"Akit.FormScriptSupport failed to create FormManager instance.");
+                        Trace.WriteLine("Akit.FormScriptSupport failed to create FormManager instance.");
                     }
                 }
 
@@ -130,12 +130,12 @@ namespace Tekla.Technology.Akit.Internal
                     }
                     catch (Exception ex)
                     {
-                        Trace.WriteLine($"Akit.FormScriptSupport exception: {ex.ToString()}");
+                        Trace.WriteLine($"Akit.FormScriptSupport exception: {ex}");
                     }
 
                     if (akitForm == null)
                     {
-                        Trace.WriteLine($"Akit.FormScriptSupport failed to create AkitForm instance.");
+                        Trace.WriteLine("Akit.FormScriptSupport failed to create AkitForm instance.");
                     }
                 }
 

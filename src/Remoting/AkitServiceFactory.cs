@@ -16,7 +16,7 @@ namespace Tekla.Technology.Akit.Remoting
 
         public static string GetChannelName(Int32 processId)
         {
-            return $"{"Akit5"}-{processId}-{Guid}";
+            return $"Akit5-{processId}-{Guid}";
         }
 
         public static IScriptService CreateScriptService(Int32 processId)
